@@ -91,6 +91,7 @@ public class GameManager_Tetris : GameManager
 
     public override void GameInit()
     {
+        gameManager = reference.GetReference<GameManager>("GameManager");
         // Replaces the inspector values of fallingTimerTotal and score, so a round always starts
         // with a 0.3 s fall step and a target of 5000.
         fallingTimerTotal = 0.3f;

@@ -1,0 +1,127 @@
+// Stand-in for Unity's physics, plain: rigidbodies with gravity move each fixed step and stop at
+// solid box colliders; OnTriggerEnter and OnCollisionEnter are sent once when two boxes start to
+// overlap or touch. No rotation, no friction.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Collider : Behaviour
+    {
+        public bool isTrigger;
+        internal virtual Vector3 HalfSize => Vector3.zero;
+        internal Vector3 Center => transform.position;
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 size = Vector3.one;
+        internal override Vector3 HalfSize => size / 2f;
+    }
+
+    public class Collision
+    {
+        public Collider collider { get; }
+        public GameObject gameObject => collider.gameObject;
+        public Transform transform => collider.transform;
+        internal Collision(Collider collider) => this.collider = collider;
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity;
+        public float mass = 1f;
+        public bool useGravity = true;
+        public bool isKinematic;
+
+        /// <summary>A force over the fixed step: velocity changes by force * fixedDeltaTime / mass.</summary>
+        public void AddForce(Vector3 force) => velocity += force * (Time.fixedDeltaTime / mass);
+    }
+
+    public static class Physics
+    {
+        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        static HashSet<(Collider, Collider)> lastTriggers = new HashSet<(Collider, Collider)>();
+        static HashSet<(Collider, Collider)> lastContacts = new HashSet<(Collider, Collider)>();
+
+        static bool Live(Component c) => !c.IsDead && c.awoken && c.IsEnabled && c.owner.InScene && c.owner.activeInHierarchy;
+
+        static bool Overlap(Collider a, Collider b)
+        {
+            Vector3 d = a.Center - b.Center, h = a.HalfSize + b.HalfSize;
+            return System.MathF.Abs(d.x) < h.x && System.MathF.Abs(d.y) < h.y && System.MathF.Abs(d.z) < h.z;
+        }
+
+        internal static void Step(float dt)
+        {
+            List<Collider> live = Engine.colliders.Where(Live).ToList();
+            var contacts = new HashSet<(Collider, Collider)>();
+            foreach (Rigidbody body in Engine.bodies.Where(b => !b.IsDead && b.awoken && b.owner.InScene && b.owner.activeInHierarchy && !b.isKinematic).ToList())
+            {
+                Vector3 v = body.velocity;
+                if (body.useGravity) v += gravity * dt;
+                Collider own = live.FirstOrDefault(c => c.gameObject == body.gameObject && !c.isTrigger);
+                for (int axis = 0; axis < 3; axis++)
+                {
+                    if (v[axis] == 0) continue;
+                    Vector3 before = body.transform.position, after = before;
+                    after[axis] += v[axis] * dt;
+                    body.transform.position = after;
+                    if (own == null) continue;
+                    foreach (Collider solid in live.Where(c => !c.isTrigger && c.gameObject != body.gameObject && Overlap(own, c)).ToList())
+                    {
+                        body.transform.position = before;
+                        v[axis] = 0;
+                        contacts.Add((own, solid));
+                    }
+                }
+                body.velocity = v;
+            }
+            var triggers = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < live.Count; i++)
+                for (int j = i + 1; j < live.Count; j++)
+                    if ((live[i].isTrigger || live[j].isTrigger) && live[i].gameObject != live[j].gameObject && Overlap(live[i], live[j]))
+                        triggers.Add((live[i], live[j]));
+            foreach ((Collider a, Collider b) in triggers.Except(lastTriggers).ToList())
+            {
+                Engine.SendToObject(a.gameObject, "OnTriggerEnter", b);
+                Engine.SendToObject(b.gameObject, "OnTriggerEnter", a);
+            }
+            foreach ((Collider a, Collider b) in contacts.Except(lastContacts).ToList())
+            {
+                Engine.SendToObject(a.gameObject, "OnCollisionEnter", new Collision(b));
+                Engine.SendToObject(b.gameObject, "OnCollisionEnter", new Collision(a));
+            }
+            lastTriggers = triggers;
+            lastContacts = contacts;
+        }
+
+        internal static void Reset()
+        {
+            lastTriggers.Clear();
+            lastContacts.Clear();
+        }
+    }
+}
+
+namespace UnityEngine.AI
+{
+    /// <summary>Walks straight to its destination at its speed while enabled; no navigation mesh.</summary>
+    public class NavMeshAgent : Behaviour
+    {
+        public float speed = 3.5f;
+        public bool updateRotation = true;
+        private Vector3? destination;
+
+        public bool SetDestination(Vector3 target)
+        {
+            destination = target;
+            return true;
+        }
+
+        private void Update()
+        {
+            if (destination is Vector3 d) transform.position = Vector3.MoveTowards(transform.position, d, speed * Time.deltaTime);
+        }
+    }
+}
