@@ -16,10 +16,12 @@ public static class Program
     public static void Main(string[] args)
     {
         using TextReader commands = args.Length > 0 ? File.OpenText(args[0]) : Console.In;
+        Start();
         Run(commands);
     }
 
-    public static void Run(TextReader commands, string firstScene = "LogoState")
+    /// <summary>Registers every scene's builder and opens the first scene.</summary>
+    public static void Start(string firstScene = "LogoState")
     {
         Engine.Scenes["LogoState"] = LogoState.Create;
         Engine.Scenes["LoadingState"] = LoadingState.Create;
@@ -29,6 +31,11 @@ public static class Program
         Engine.Scenes["GameState_Pac"] = GameState_Pac.Create;
         Engine.Scenes["GameState_Invasions"] = GameState_Invasions.Create;
         Engine.SwitchScene(firstScene);
+    }
+
+    /// <summary>Runs the commands until their end or Application.Quit.</summary>
+    public static void Run(TextReader commands)
+    {
         string line;
         while (!Engine.QuitRequested && (line = commands.ReadLine()) != null) Command(line.Trim());
     }
