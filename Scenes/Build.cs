@@ -42,7 +42,7 @@ public static class Build
     public static GameObject Button(string name, Transform parent, Action pressed, float x = 0, float y = 0, bool active = true)
     {
         Image image = Picture(name, parent, x, y, active);
-        Add<Button_BasicButtonBehavior>(image.gameObject, "buttonImage", image, "buttonHold", false,
+        Add<Button_BasicButtonBehavior>(image.gameObject, "buttonImage", image,
             "rollOverColor", new Color(0.9f, 0.9f, 0.9f), "pressedColor", new Color(0.7f, 0.7f, 0.7f));
         if (pressed != null) Add<Button_DelegateTrigger>(image.gameObject).buttonPressed = () => pressed();
         return image.gameObject;

@@ -56,6 +56,7 @@ public static class MenuState
         {
             menu.Options_Back();
             optionsTrigger.ButtonTriggered(false);
+            options.GetComponent<Button_BasicButtonBehavior>().Deselect();
         }, 0, -80).transform);
 
         // Credits
@@ -66,7 +67,11 @@ public static class MenuState
         Add<AlphaPointerMask>(homepage.gameObject);
         Add<Button_GotoURL>(homepage.gameObject, "url", "https://example.com");
         Text creditsBackText = Label("Text_CreditsBack", Button("Button_CreditsBack", creditsPanel.transform,
-            () => creditsTrigger.ButtonTriggered(false), 0, -80).transform);
+            () =>
+            {
+                creditsTrigger.ButtonTriggered(false);
+                credits.GetComponent<Button_BasicButtonBehavior>().Deselect();
+            }, 0, -80).transform);
 
         // Questionnaire
         Transform questionnaire = Obj("Questionnaire", canvas, 250, 0).transform;
