@@ -36,7 +36,7 @@ public static class GameState_Invasions
 
         GameObject player = Obj("Player", content.transform, 0, -190);
         player.tag = "Player";
-        Add<BoxCollider>(player, "size", new Vector3(30, 20, 1));
+        Add<BoxCollider>(player, "size", new Vector3(24, 16, 1));
         Image body = Picture("Body", player.transform);
         Add<AudioSource>(player);
         Add<SoundUnit>(player, "clips", new[] { Clip("Player_Shoot", 0.3f), Clip("Player_Death", 1f) });

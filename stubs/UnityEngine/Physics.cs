@@ -78,10 +78,17 @@ namespace UnityEngine
                 body.velocity = v;
             }
             var triggers = new HashSet<(Collider, Collider)>();
+            Vector3[] centers = live.Select(c => c.Center).ToArray(), halves = live.Select(c => c.HalfSize).ToArray();
             for (int i = 0; i < live.Count; i++)
+            {
                 for (int j = i + 1; j < live.Count; j++)
-                    if ((live[i].isTrigger || live[j].isTrigger) && live[i].gameObject != live[j].gameObject && Overlap(live[i], live[j]))
+                {
+                    if (!live[i].isTrigger && !live[j].isTrigger) continue;
+                    Vector3 d = centers[i] - centers[j], h = halves[i] + halves[j];
+                    if (System.MathF.Abs(d.x) < h.x && System.MathF.Abs(d.y) < h.y && System.MathF.Abs(d.z) < h.z && live[i].gameObject != live[j].gameObject)
                         triggers.Add((live[i], live[j]));
+                }
+            }
             foreach ((Collider a, Collider b) in triggers.Except(lastTriggers).ToList())
             {
                 Engine.SendToObject(a.gameObject, "OnTriggerEnter", b);
