@@ -106,8 +106,9 @@ public class TetrisTests
         int rotation = Current.currentRotation;
         Stack(All.Where(c => Cell(c.x, c.y).isOccupied == null));
         Play.Do("hold UP; release UP");
-        Assert.Equal(rotation, Current.currentRotation);
         Assert.Equal(pose, Falling);
+        // The square turns onto its own cells, so only its rotation count moves.
+        if (!Current.isRotationCentral) Assert.Equal(rotation, Current.currentRotation);
     }
 
     [Fact]
