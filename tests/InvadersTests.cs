@@ -115,8 +115,7 @@ public class InvadersTests
         ShootAt(Enemies.Single());
         Assert.Equal("YOU WIN!!", Ending);
         Assert.Contains("\"Level\":4,", Play.Do("click Button_Next"));
-        Play.Do("wait 2.2");
-        Assert.Equal("MenuState", GlobalSettings.CURRENT_LOADING_SCENE);
+        Play.Loading("MenuState");
         Play.Do("wait 5.2");
         Assert.Equal("MenuState", Engine.SceneName);
     }

@@ -169,9 +169,7 @@ public class MineTests
         Assert.False(Play.Active("Button_Restart"));
         Assert.Contains("\"Level\":1,", Play.Do("click Button_Next"));
         Assert.Contains("\"RestartTimes\":0,\"SpecialValue\":0,\"Completed\":true", Play.Output);
-        Play.Do("wait 2.2");
-        Assert.Equal("LoadingState", Engine.SceneName);
-        Assert.Equal("GameState_Tetris", GlobalSettings.CURRENT_LOADING_SCENE);
+        Play.Loading("GameState_Tetris");
     }
 
     [Fact]

@@ -75,9 +75,7 @@ public class PacTests
         Assert.Equal("YOU WIN!!", Ending);
         Assert.Contains("sound Pac_Goal", Play.Output);
         Assert.Contains("\"Level\":3,", Play.Do("click Button_Next"));
-        Play.Do("wait 2.2");
-        Assert.Equal("LoadingState", Engine.SceneName);
-        Assert.Equal("GameState_Invasions", GlobalSettings.CURRENT_LOADING_SCENE);
+        Play.Loading("GameState_Invasions");
     }
 
     [Fact]

@@ -153,9 +153,7 @@ public class TetrisTests
         Play.Do("wait 1");
         Assert.Equal("YOU WIN!!", Text("Text_Ending"));
         Assert.Contains("\"Level\":2,", Play.Do("wait 5; click Button_Next"));
-        Play.Do("wait 2.2");
-        Assert.Equal("LoadingState", Engine.SceneName);
-        Assert.Equal("GameState_Pac", GlobalSettings.CURRENT_LOADING_SCENE);
+        Play.Loading("GameState_Pac");
     }
 
     [Fact]
@@ -166,9 +164,8 @@ public class TetrisTests
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Play.Active("PausePanel"));
         Assert.Equal("30s", Text("Text_Timer"));
-        Play.Do("key Escape; click Button_PauseNext; wait 2.2");
+        Play.Do("key Escape; click Button_PauseNext");
+        Play.Loading("GameState_Pac");
         Assert.DoesNotContain("Exception", Play.Output);
-        Assert.Equal("LoadingState", Engine.SceneName);
-        Assert.Equal("GameState_Pac", GlobalSettings.CURRENT_LOADING_SCENE);
     }
 }

@@ -118,7 +118,6 @@ namespace UnityEngine
             }
         }
         internal override bool IsEnabled => m_Enabled;
-        public bool isActiveAndEnabled => m_Enabled && owner.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -157,7 +156,6 @@ namespace UnityEngine
             set => localPosition = parentTransform is null ? value : value - parentTransform.position;
         }
 
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.GetEnumerator();
 

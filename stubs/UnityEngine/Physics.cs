@@ -1,4 +1,4 @@
-// Stand-in for Unity's physics, plain: rigidbodies with gravity move each fixed step and stop at
+// Stand-in for Unity's physics, plain: rigidbodies fall with gravity, move each fixed step and stop at
 // solid box colliders; OnTriggerEnter and OnCollisionEnter are sent once when two boxes start to
 // overlap or touch. No rotation, no friction.
 using System.Collections.Generic;
@@ -31,8 +31,6 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public float mass = 1f;
-        public bool useGravity = true;
-        public bool isKinematic;
 
         /// <summary>A force over the fixed step: velocity changes by force * fixedDeltaTime / mass.</summary>
         public void AddForce(Vector3 force) => velocity += force * (Time.fixedDeltaTime / mass);
@@ -40,7 +38,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         static HashSet<(Collider, Collider)> lastTriggers = new HashSet<(Collider, Collider)>();
         static HashSet<(Collider, Collider)> lastContacts = new HashSet<(Collider, Collider)>();
 
@@ -56,10 +54,9 @@ namespace UnityEngine
         {
             List<Collider> live = Engine.colliders.Where(Live).ToList();
             var contacts = new HashSet<(Collider, Collider)>();
-            foreach (Rigidbody body in Engine.bodies.Where(b => !b.IsDead && b.awoken && b.owner.InScene && b.owner.activeInHierarchy && !b.isKinematic).ToList())
+            foreach (Rigidbody body in Engine.bodies.Where(b => !b.IsDead && b.awoken && b.owner.InScene && b.owner.activeInHierarchy).ToList())
             {
-                Vector3 v = body.velocity;
-                if (body.useGravity) v += gravity * dt;
+                Vector3 v = body.velocity + gravity * dt;
                 Collider own = live.FirstOrDefault(c => c.gameObject == body.gameObject && !c.isTrigger);
                 for (int axis = 0; axis < 3; axis++)
                 {
