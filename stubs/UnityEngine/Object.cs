@@ -91,6 +91,7 @@ namespace UnityEngine
     {
         internal GameObject owner;
         internal bool awoken, enabledState, started;
+        internal Engine.Messages messages;
 
         public GameObject gameObject { get => owner; internal set => owner = value; }
         public Transform transform => owner.transform;

@@ -44,9 +44,9 @@ namespace UnityEngine
 
         static bool Live(Component c) => !c.IsDead && c.awoken && c.IsEnabled && c.owner.InScene && c.owner.activeInHierarchy;
 
-        static bool Overlap(Collider a, Collider b)
+        static bool Overlap(Vector3 centerA, Vector3 halfA, Vector3 centerB, Vector3 halfB)
         {
-            Vector3 d = a.Center - b.Center, h = a.HalfSize + b.HalfSize;
+            Vector3 d = centerA - centerB, h = halfA + halfB;
             return System.MathF.Abs(d.x) < h.x && System.MathF.Abs(d.y) < h.y && System.MathF.Abs(d.z) < h.z;
         }
 
@@ -65,7 +65,7 @@ namespace UnityEngine
                     after[axis] += v[axis] * dt;
                     body.transform.position = after;
                     if (own == null) continue;
-                    foreach (Collider solid in live.Where(c => !c.isTrigger && c.gameObject != body.gameObject && Overlap(own, c)).ToList())
+                    foreach (Collider solid in live.Where(c => !c.isTrigger && c.gameObject != body.gameObject && Overlap(own.Center, own.HalfSize, c.Center, c.HalfSize)).ToList())
                     {
                         body.transform.position = before;
                         v[axis] = 0;
@@ -81,8 +81,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < live.Count; j++)
                 {
                     if (!live[i].isTrigger && !live[j].isTrigger) continue;
-                    Vector3 d = centers[i] - centers[j], h = halves[i] + halves[j];
-                    if (System.MathF.Abs(d.x) < h.x && System.MathF.Abs(d.y) < h.y && System.MathF.Abs(d.z) < h.z && live[i].gameObject != live[j].gameObject)
+                    if (Overlap(centers[i], halves[i], centers[j], halves[j]) && live[i].gameObject != live[j].gameObject)
                         triggers.Add((live[i], live[j]));
                 }
             }
