@@ -38,11 +38,14 @@ public static class Build
     public static Image Picture(string name, Transform parent, float x = 0, float y = 0, bool active = true) =>
         Add<Image>(Obj(name, parent, x, y, active), "sprite", Blank(name));
 
-    /// <summary>A button: image, hover and press colours, and a delegate called on a left click.</summary>
-    public static GameObject Button(string name, Transform parent, Action pressed, float x = 0, float y = 0, bool active = true)
+    /// <summary>
+    /// A button: image, hover and press colours, and a delegate called on a left click. One that
+    /// does a single thing (hold false) looks pressed only while it is held down.
+    /// </summary>
+    public static GameObject Button(string name, Transform parent, Action pressed, float x = 0, float y = 0, bool active = true, bool hold = true)
     {
         Image image = Picture(name, parent, x, y, active);
-        Add<Button_BasicButtonBehavior>(image.gameObject, "buttonImage", image,
+        Add<Button_BasicButtonBehavior>(image.gameObject, "buttonImage", image, "buttonHold", hold,
             "rollOverColor", new Color(0.9f, 0.9f, 0.9f), "pressedColor", new Color(0.7f, 0.7f, 0.7f));
         if (pressed != null) Add<Button_DelegateTrigger>(image.gameObject).buttonPressed = () => pressed();
         return image.gameObject;

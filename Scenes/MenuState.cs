@@ -57,7 +57,7 @@ public static class MenuState
             menu.Options_Back();
             optionsTrigger.ButtonTriggered(false);
             options.GetComponent<Button_BasicButtonBehavior>().Deselect();
-        }, 0, -80).transform);
+        }, 0, -80, hold: false).transform);
 
         // Credits
         GameObject creditsPanel = Obj("CreditsPanel", canvas, active: false);
@@ -71,7 +71,7 @@ public static class MenuState
             {
                 creditsTrigger.ButtonTriggered(false);
                 credits.GetComponent<Button_BasicButtonBehavior>().Deselect();
-            }, 0, -80).transform);
+            }, 0, -80, hold: false).transform);
 
         // Questionnaire
         Transform questionnaire = Obj("Questionnaire", canvas, 250, 0).transform;
@@ -81,14 +81,18 @@ public static class MenuState
             Add<Toggle>(Obj("Toggle_Option" + i, questionnaire, 0, 120 - i * 20)).onValueChanged.AddListener(isOn => menu.Questionaire(option));
         }
         var hours = new Toggle[5];
-        for (int i = 0; i < hours.Length; i++) hours[i] = Add<Toggle>(Obj("Toggle_Hours" + i, questionnaire, 0, 20 - i * 20));
+        ToggleGroup hoursGroup = Add<ToggleGroup>(Obj("HoursGroup", questionnaire));
+        for (int i = 0; i < hours.Length; i++)
+        {
+            hours[i] = Add<Toggle>(Obj("Toggle_Hours" + i, questionnaire, 0, 20 - i * 20));
+            hours[i].group = hoursGroup;
+        }
         GameObject hoursNext = Button("Button_HoursNext", questionnaire, null, 0, -90, active: false);
         Text hoursNextText = Label("Text_HoursNext", hoursNext.transform);
         GameObject namePage = Obj("NamePage", questionnaire, active: false);
         Add<Button_GameObjectTrigger>(hoursNext, "triggeredGameObject", namePage);
         InputField nameField = Add<InputField>(Obj("InputField_PlayerName", namePage.transform, 0, -120));
-        nameField.onEndEdit.AddListener(text => menu.Questionaire_PlayerName());
-        Text nameNextText = Label("Text_NameNext", Button("Button_NameNext", namePage.transform, menu.Questionaire_PlayerName, 0, -150).transform);
+        Text nameNextText = Label("Text_NameNext", Button("Button_NameNext", namePage.transform, menu.Questionaire_PlayerName, 0, -150, hold: false).transform);
         GameObject letsPlay = Button("Button_LetsPlay", namePage.transform, null, 0, -190);
         Add<Button_GotoScene>(letsPlay, "levelName", "GameState", "anim", mask, "playDelay", 3f);
         Text letsPlayText = Label("Text_LetsPlay", letsPlay.transform);

@@ -52,18 +52,18 @@ public sealed class Round
         SuperTextMesh text = Mesh("Text_Ending", panel.transform, 0, 40);
         EndingPanelController ending = Add<EndingPanelController>(Obj("EndingPanelController"), "reference", reference, "currentLevel", level,
             "nextScene", nextScene, "endingPanel", panel, "endingPanel_Text_Ending", text);
-        Engine.Set(ending, "endingPanel_ButtonRestart", Button("Button_Restart", panel.transform, ending.PressButton_Restart, 0, -40));
+        Engine.Set(ending, "endingPanel_ButtonRestart", Button("Button_Restart", panel.transform, ending.PressButton_Restart, 0, -40, hold: false));
         Engine.Set(ending, "endingPanel_ButtonWin", Button("Button_Next", panel.transform, ending.PressButton_Next, 0, -40));
 
         GameObject content = Obj("PausePanel", canvas, active: false);
         BackToMenu pause = Add<BackToMenu>(Obj("Pause"), "content", content, "anim", mask, "endingPanelController", ending);
         string[] notes = GlobalSettings.CURRENT_LANGUAGE == "CN" ? GeneralNote.noteGroup_UI_PauseMenu : GeneralNote.noteGroup_UI_PauseMenu_EN;
-        Label("Text_Continue", Button("Button_Continue", content.transform, pause.ContinueGame, 0, 40).transform, notes[0]);
-        Label("Text_BackToMenu", Button("Button_BackToMenu", content.transform, pause.BackToMenuButtonPressed, 0, 0).transform, notes[1]);
+        Label("Text_Continue", Button("Button_Continue", content.transform, pause.ContinueGame, 0, 40, hold: false).transform, notes[0]);
+        Label("Text_BackToMenu", Button("Button_BackToMenu", content.transform, pause.BackToMenuButtonPressed, 0, 0, hold: false).transform, notes[1]);
         for (int i = 0; i < pauseButtons.Length; i++)
         {
             Action<BackToMenu> press = pauseButtons[i].press;
-            Button(pauseButtons[i].name, content.transform, () => press(pause), 0, -40 - 40 * i);
+            Button(pauseButtons[i].name, content.transform, () => press(pause), 0, -40 - 40 * i, hold: false);
         }
         return ending;
     }

@@ -33,14 +33,20 @@ public class PlayFabManager
         }
         PLAYER_NAME = "P_" + customID;
 
-        PlayFabClientAPI.LoginWithCustomID(new LoginWithCustomIDRequest { CustomId = customID, CreateAccount = true }, OnLoginSuccess, OnError);
+        PlayFabClientAPI.LoginWithCustomID(new LoginWithCustomIDRequest
+        {
+            CustomId = customID,
+            CreateAccount = true,
+            InfoRequestParameters = new GetPlayerCombinedInfoRequestParams { GetPlayerProfile = true },
+        }, OnLoginSuccess, OnError);
     }
 
     private static void OnLoginSuccess(LoginResult result)
     {
-        if (!string.IsNullOrEmpty(result.DisplayName))
+        string displayName = result.InfoResultPayload?.PlayerProfile?.DisplayName;
+        if (!string.IsNullOrEmpty(displayName))
         {
-            PLAYER_NAME = result.DisplayName;
+            PLAYER_NAME = displayName;
         }
     }
 

@@ -1,5 +1,7 @@
 // Stand-in for the PlayFab client service: the calls PlayFabManager makes, answered at once from a
-// record file (playfab.json) in the data folder, each printed as one line. No network.
+// record file (playfab.json) in the data folder, each printed as one line. No network. As the
+// service does, a login returns the profile only when asked, and a display name outside 3 to 25
+// characters is refused.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,8 +11,11 @@ using UnityEngine;
 
 namespace PlayFab.ClientModels
 {
-    public class LoginWithCustomIDRequest { public string CustomId; public bool CreateAccount; }
-    public class LoginResult { public string PlayFabId; public bool NewlyCreated; public string DisplayName; }
+    public class GetPlayerCombinedInfoRequestParams { public bool GetPlayerProfile; }
+    public class LoginWithCustomIDRequest { public string CustomId; public bool CreateAccount; public GetPlayerCombinedInfoRequestParams InfoRequestParameters; }
+    public class PlayerProfileModel { public string DisplayName; }
+    public class GetPlayerCombinedInfoResultPayload { public PlayerProfileModel PlayerProfile; }
+    public class LoginResult { public string PlayFabId; public bool NewlyCreated; public GetPlayerCombinedInfoResultPayload InfoResultPayload; }
     public class UpdateUserTitleDisplayNameRequest { public string DisplayName; }
     public class UpdateUserTitleDisplayNameResult { public string DisplayName; }
     public class UpdateUserDataRequest { public Dictionary<string, string> Data; }
@@ -92,12 +97,21 @@ namespace PlayFab
             }
             customId = request.CustomId;
             Console.WriteLine($"PlayFab LoginWithCustomID {request.CustomId} -> PlayFabId {account.PlayFabId}, new {created}, display name \"{account.DisplayName}\"");
-            resultCallback?.Invoke(new LoginResult { PlayFabId = account.PlayFabId, NewlyCreated = created, DisplayName = account.DisplayName });
+            GetPlayerCombinedInfoResultPayload payload = request.InfoRequestParameters?.GetPlayerProfile == true
+                ? new GetPlayerCombinedInfoResultPayload { PlayerProfile = new PlayerProfileModel { DisplayName = account.DisplayName } }
+                : null;
+            resultCallback?.Invoke(new LoginResult { PlayFabId = account.PlayFabId, NewlyCreated = created, InfoResultPayload = payload });
         }
 
         public static void UpdateUserTitleDisplayName(UpdateUserTitleDisplayNameRequest request, Action<UpdateUserTitleDisplayNameResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             if (!LoggedIn(errorCallback, "UpdateUserTitleDisplayName")) return;
+            if (request.DisplayName == null || request.DisplayName.Length < 3 || request.DisplayName.Length > 25)
+            {
+                Console.WriteLine($"PlayFab UpdateUserTitleDisplayName \"{request.DisplayName}\" refused: a display name takes 3 to 25 characters");
+                errorCallback?.Invoke(new PlayFabError { ErrorMessage = "Invalid input parameters: DisplayName must be between 3 and 25 characters" });
+                return;
+            }
             Records records = Read();
             records.Accounts[customId].DisplayName = request.DisplayName;
             Write(records);

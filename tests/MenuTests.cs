@@ -24,7 +24,7 @@ public class MenuTests
         Assert.Equal("Start Game", Play.Get<Text>("Text_StartGame").text);
         Assert.Equal("", Play.Get<InputField>("InputField_PlayerName").text);
 
-        Play.Do("set Toggle_Hours0 true; click Button_HoursNext; set InputField_PlayerName Bob");
+        Play.Do("set Toggle_Hours0 true; click Button_HoursNext; set InputField_PlayerName Bob; click Button_NameNext");
         Play.Start(dataFolder: Play.DataFolder);
         Play.Do("wait 15.2");
         Assert.DoesNotContain("Savedata Reset", Play.Output);
@@ -83,13 +83,18 @@ public class MenuTests
         Play.Do("wait 0.1; set Toggle_Option1 true");
         Assert.Equal(new[] { false, true, false, false }, PlayFabManager.questionaires);
         Assert.False(Play.Active("Button_HoursNext"));
-        Play.Do("set Toggle_Hours2 true");
-        Assert.Equal(11f, PlayFabManager.questionaires_VideoGameHoursPerWeek);
+        Play.Do("click Toggle_Hours1; click Toggle_Hours3; set Toggle_Hours3 false");
+        Assert.Equal(new[] { false, false, false, true, false }, Enumerable.Range(0, 5).Select(i => Play.Get<Toggle>("Toggle_Hours" + i).isOn));
+        Assert.Equal(18f, PlayFabManager.questionaires_VideoGameHoursPerWeek);
         Play.Do("click Button_HoursNext; set InputField_PlayerName Bob");
+        Assert.DoesNotContain("UpdateUser", Play.Output);
+        string sent = Play.Do("click Button_NameNext");
+        Assert.Single(sent.Split('\n'), l => l.StartsWith("PlayFab UpdateUserTitleDisplayName"));
+        Assert.Single(sent.Split('\n'), l => l.StartsWith("PlayFab UpdateUserData"));
         PlayFabClientAPI.Account account = PlayFabClientAPI.Read().Accounts.Values.Single();
         Assert.Equal("Bob", account.DisplayName);
         Assert.Equal("False,True,False,False", account.Data["Questionaires"]);
-        Assert.Equal("11", account.Data["VideoGameHoursPerWeek"]);
+        Assert.Equal("18", account.Data["VideoGameHoursPerWeek"]);
         Assert.Equal("Bob", PlayFabManager.PLAYER_NAME);
     }
 
@@ -134,6 +139,8 @@ public class MenuTests
         Play.Do("click Button_CreditsBack; wait 2");
         Assert.False(Play.Active("CreditsPanel"));
         Assert.Equal(-40f, Play.Get<RectTransform>("Button_Credits").anchoredPosition.y, 1);
+        Play.Do("click Button_Options; click Button_OptionsBack; click Button_Options; wait 2");
+        Assert.Equal(1f, Play.Get<Image>("Button_OptionsBack").color.r, 2);
 
         Play.Do("set Toggle_Hours0 true; click Button_HoursNext; click Button_LetsPlay; wait 2.9");
         Assert.Equal("MenuState", Engine.SceneName);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI components (Image, Text, Slider, Toggle, InputField, CanvasScaler) and
+// Stand-in for Unity's UI components (Image, Text, Slider, Toggle, ToggleGroup, InputField, CanvasScaler) and
 // UnityEvent. They hold their values; nothing is drawn.
 using System.Collections.Generic;
 
@@ -53,21 +53,55 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Behaviour
+    /// <summary>A left click flips it. In a group, switching it on switches the others off, and the one that is on stays on.</summary>
+    public class Toggle : Behaviour, EventSystems.IPointerClickHandler
     {
         [SerializeField] private bool m_IsOn;
+        private ToggleGroup m_Group;
         public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
+
+        public ToggleGroup group
+        {
+            get => m_Group;
+            set
+            {
+                m_Group?.toggles.Remove(this);
+                m_Group = value;
+                m_Group?.toggles.Add(this);
+            }
+        }
 
         public bool isOn
         {
             get => m_IsOn;
             set
             {
-                if (value == m_IsOn) return;
+                if (value == m_IsOn || (!value && m_Group != null)) return;
                 m_IsOn = value;
+                if (value && m_Group != null)
+                {
+                    foreach (Toggle other in m_Group.toggles.ToArray()) if (other != this && other.m_IsOn) other.SwitchOff();
+                }
                 onValueChanged.Invoke(value);
             }
         }
+
+        private void SwitchOff()
+        {
+            m_IsOn = false;
+            onValueChanged.Invoke(false);
+        }
+
+        public void OnPointerClick(EventSystems.PointerEventData eventData)
+        {
+            if (eventData.pointerId == -1) isOn = !isOn;
+        }
+    }
+
+    /// <summary>Toggles of which at most one is on; once one is on, none can be switched off.</summary>
+    public class ToggleGroup : Behaviour
+    {
+        internal readonly List<Toggle> toggles = new List<Toggle>();
     }
 
     public class InputField : Behaviour
