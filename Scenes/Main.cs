@@ -40,13 +40,17 @@ public static class Program
         while (!Engine.QuitRequested && (line = commands.ReadLine()) != null) Command(line.Trim());
     }
 
-    /// <summary>Runs one command. Each input (key, hold, release, pointer, set) is followed by one frame.</summary>
+    /// <summary>
+    /// Runs one command. Each input (key, hold, release, pointer, set) is followed by one frame;
+    /// pointer events and set are handed in during that frame, as the event system does.
+    /// </summary>
     static void Command(string line)
     {
         if (line.Length == 0 || line.StartsWith("#")) return;
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string name = words.Length > 1 ? words[1] : "";
         int index = words.Length > 2 && int.TryParse(words[2], out int n) ? n : 0;
+        Action input = null;
         switch (words[0])
         {
             case "wait":
@@ -69,28 +73,29 @@ public static class Program
                 Input.Release(name);
                 break;
             case "hover":
-                Target(name, index, go => Pointer.Hover(go));
+                input = () => Target(name, index, go => Pointer.Hover(go));
                 break;
             case "click":
-                Target(name, index, go => Pointer.Click(go, -1));
+                input = () => Target(name, index, go => Pointer.Click(go, -1));
                 break;
             case "rclick":
-                Target(name, index, go => Pointer.Click(go, -2));
+                input = () => Target(name, index, go => Pointer.Click(go, -2));
                 break;
             case "drag":
-                Target(name, 0, go => Pointer.Drag(go, new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture))));
+                var to = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
+                input = () => Target(name, 0, go => Pointer.Drag(go, to));
                 break;
             case "drop":
-                Pointer.Drop();
+                input = Pointer.Drop;
                 break;
             case "set":
-                Target(name, 0, go => Set(go, string.Join(' ', words.Skip(2))));
+                input = () => Target(name, 0, go => Set(go, string.Join(' ', words.Skip(2))));
                 break;
             default:
                 Console.WriteLine("unknown command: " + line);
                 return;
         }
-        Engine.Frame();
+        Engine.Frame(input);
     }
 
     static void Target(string name, int index, Action<GameObject> act)

@@ -95,7 +95,7 @@ public class InvadersTests
     }
 
     [Fact]
-    public void Invaders_TheFormationDroppingBelowMinus200Loses()
+    public void Invaders_TheFormationDroppingBelowMinus200Loses_ARestartThenPlaysOn()
     {
         Play.Start("GameState_Invasions");
         Random.InitState(3);
@@ -103,6 +103,10 @@ public class InvadersTests
         for (int i = 0; i < 12000 && !Manager.isGameOver; i++) Engine.Frame();
         Assert.Equal("Game Over！", Ending);
         Assert.Equal(-210f, Enemies.Min(e => e.rectTrans.anchoredPosition.y));
+        Assert.DoesNotContain("Player_Death", Play.Do("click Button_Restart; wait 0.1"));
+        Assert.False(Manager.isGameOver);
+        ShootAt(Enemies.Last());
+        Assert.Equal(199, Enemies.Count);
     }
 
     [Fact]

@@ -11,7 +11,7 @@ public class PacTests
     static string Ending => Play.Get<SuperTextMesh>("Text_Ending").text;
 
     [Fact]
-    public void Pac_AxesPushAndTurnThePlayer_SpeedCappedAt3_JumpOncePerLanding()
+    public void Pac_AxesPushAndTurnThePlayer_SpeedCappedAt3_StopsWhenLetGo_JumpOncePerLanding()
     {
         Play.Start("GameState_Pac");
         Play.Do("wait 4.9; hold Horizontal 1; wait 0.05");
@@ -19,9 +19,13 @@ public class PacTests
         Play.Do("wait 1");
         Assert.True(Player.position.x > -5.5f);
         Assert.Equal(90f, Player.rotation.eulerAngles.y);
-        Assert.Equal(3f, Body.velocity.x, 3);
+        float x = Player.position.x;
+        Play.Do("wait 0.5");
+        Assert.Equal(1.5f, Player.position.x - x, 3);
         Play.Do("hold Horizontal -1; wait 0.1; release Horizontal");
         Assert.Equal(-90f, Player.rotation.eulerAngles.y);
+        Play.Do("wait 1");
+        Assert.Equal(0f, Body.velocity.x);
         float ground = Player.position.y, top = ground;
         Play.Do("hold Jump");
         for (int i = 0; i < 50; i++)

@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics, plain: rigidbodies fall with gravity, move each fixed step and stop at
-// solid box colliders; OnTriggerEnter and OnCollisionEnter are sent once when two boxes start to
-// overlap or touch. No rotation, no friction.
+// solid box colliders; a body resting on one is slowed sideways by contact friction (0.6, the
+// engine's default); OnTriggerEnter and OnCollisionEnter are sent once when two boxes start to
+// overlap or touch. No rotation.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -39,6 +40,7 @@ namespace UnityEngine
     public static class Physics
     {
         static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
+        const float friction = 0.6f;
         static HashSet<(Collider, Collider)> lastTriggers = new HashSet<(Collider, Collider)>();
         static HashSet<(Collider, Collider)> lastContacts = new HashSet<(Collider, Collider)>();
 
@@ -58,6 +60,7 @@ namespace UnityEngine
             {
                 Vector3 v = body.velocity + gravity * dt;
                 Collider own = live.FirstOrDefault(c => c.gameObject == body.gameObject && !c.isTrigger);
+                bool resting = false;
                 for (int axis = 0; axis < 3; axis++)
                 {
                     if (v[axis] == 0) continue;
@@ -68,9 +71,18 @@ namespace UnityEngine
                     foreach (Collider solid in live.Where(c => !c.isTrigger && c.gameObject != body.gameObject && Overlap(own.Center, own.HalfSize, c.Center, c.HalfSize)).ToList())
                     {
                         body.transform.position = before;
+                        resting |= axis == 1 && v[axis] < 0;
                         v[axis] = 0;
                         contacts.Add((own, solid));
                     }
+                }
+                if (resting)
+                {
+                    // Friction takes mu * g * dt off the sideways speed, down to a stop.
+                    var sideways = new Vector3(v.x, 0, v.z);
+                    float speed = sideways.magnitude;
+                    if (speed > 0) sideways *= Mathf.Max(0, speed - friction * -gravity.y * dt) / speed;
+                    v = new Vector3(sideways.x, v.y, sideways.z);
                 }
                 body.velocity = v;
             }
