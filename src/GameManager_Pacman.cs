@@ -15,6 +15,7 @@ public class GameManager_Pacman : GameManager
     public override void GameInit ()
 	{
 		foreach (Pacman_Dot current_Dot in dots) current_Dot.gameObject.SetActive (true);
+		startSpecialTimer = false;
 
 		// targetObjects must have at least as many entries as targetAnchors, matched by index.
 		for(int i = 0; i < targetAnchors.Length; i++)

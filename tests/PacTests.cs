@@ -39,17 +39,23 @@ public class PacTests
     }
 
     [Fact]
-    public void Pac_TouchingADotHidesItWithTheSound_NoDotLeftRunsTheSpecialTimer()
+    public void Pac_TouchingADotHidesItWithTheSound_NoDotLeftRunsTheSpecialTimer_UntilARestart()
     {
         Play.Start("GameState_Pac");
         Play.Do("wait 5; hold Horizontal 1; wait 0.9");
         Assert.Equal(4, Dots);
         Assert.Single(Play.Output.Split('\n'), l => l.StartsWith("sound Pac_Pickup"));
-        Play.Do("wait 2.7");
+        Play.Do("wait 2.7; release Horizontal");
         Assert.Equal(0, Dots);
         float special = Play.Get<GameManager_Pacman>("GameManager").specialValue;
         Play.Do("wait 1");
         Assert.Equal(special + 1f, Play.Get<GameManager_Pacman>("GameManager").specialValue, 1);
+        Play.Do("wait 10");
+        Assert.Equal("Game Over！", Ending);
+        Play.Do("click Button_Restart");
+        special = Play.Get<GameManager_Pacman>("GameManager").specialValue;
+        Play.Do("wait 1");
+        Assert.Equal(special, Play.Get<GameManager_Pacman>("GameManager").specialValue);
     }
 
     [Fact]
