@@ -9,6 +9,7 @@ public class PacTests
     static Transform Ghost(int i) => Play.Get<Transform>("Ghost", i);
     static int Dots => Engine.ActiveObjects().Count(o => o.name == "Dot");
     static string Ending => Play.Get<SuperTextMesh>("Text_Ending").text;
+    static float Special => Play.Get<GameManager_Pacman>("GameManager").specialValue;
 
     [Fact]
     public void Pac_AxesPushAndTurnThePlayer_SpeedCappedAt3_StopsWhenLetGo_JumpOncePerLanding()
@@ -47,15 +48,15 @@ public class PacTests
         Assert.Single(Play.Output.Split('\n'), l => l.StartsWith("sound Pac_Pickup"));
         Play.Do("wait 2.7; release Horizontal");
         Assert.Equal(0, Dots);
-        float special = Play.Get<GameManager_Pacman>("GameManager").specialValue;
+        float special = Special;
         Play.Do("wait 1");
-        Assert.Equal(special + 1f, Play.Get<GameManager_Pacman>("GameManager").specialValue, 1);
+        Assert.Equal(special + 1f, Special, 1);
         Play.Do("wait 10");
         Assert.Equal("Game Over！", Ending);
         Play.Do("click Button_Restart");
-        special = Play.Get<GameManager_Pacman>("GameManager").specialValue;
+        special = Special;
         Play.Do("wait 1");
-        Assert.Equal(special, Play.Get<GameManager_Pacman>("GameManager").specialValue);
+        Assert.Equal(special, Special);
     }
 
     [Fact]
