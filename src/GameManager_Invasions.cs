@@ -136,7 +136,7 @@ public class GameManager_Invasions : GameManager
                 // The prefab is picked by row, so prefab_Enemies needs at least enemyNumY entries.
                 Invaders_Enemy current_Enemy = Instantiate(prefab_Enemies[y], enemiesTrans.transform);
                 current_Enemy.name = "Enemy" + Time.time;
-                current_Enemy.GetComponent<RectTransform>().anchoredPosition = new Vector2(startX + (float)x * enemySize, startY - (float)y * enemySize);
+                current_Enemy.GetComponent<RectTransform>().anchoredPosition = new Vector2(startX + x * enemySize, startY - y * enemySize);
                 enemies.Add(current_Enemy);
             }
         }

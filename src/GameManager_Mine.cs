@@ -168,13 +168,13 @@ public class GameManager_Mine : GameManager
                 {
                     MineSweeper_Block current_Block = Instantiate(prefab_MineBlock, content.transform);
                     // Rows run downward from y = 0, and columns are centred on x = 0.
-                    current_Block.GetComponent<RectTransform>().anchoredPosition = new Vector2(startX + (float)x * blockSize, (float)-y * blockSize);
+                    current_Block.GetComponent<RectTransform>().anchoredPosition = new Vector2(startX + x * blockSize, -y * blockSize);
                     current_Block.pX = x;
                     current_Block.pY = y;
                     mineBlocks.Add(current_Block);
 
                     MineSweeper_Button current_MineButton = Instantiate(prefab_MineButton, content.transform);
-                    current_MineButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(startX + (float)x * blockSize, (float)-y * blockSize);
+                    current_MineButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(startX + x * blockSize, -y * blockSize);
                     current_MineButton.pX = x;
                     current_MineButton.pY = y;
                     mineButtons.Add(current_MineButton);
@@ -233,7 +233,7 @@ public class GameManager_Mine : GameManager
     private void GenerateLevel(int pX, int pY)
     {
         //Generate bombs
-        int index = pY * (int)layoutWidth + pX;
+        int index = pY * layoutWidth + pX;
         MineSweeper_Block blockStart = mineBlocks[index];
         blockStart.DisplayBlock(MineBlockType.Empty, 0);
 
@@ -246,14 +246,14 @@ public class GameManager_Mine : GameManager
         // reveals a 0 and floods. The remaining pool must hold at least bombNum cells.
         blocks_totalListForBomb.Remove(blockStart);
         //Taking account of hint numbers
-        if (pX + 1 < layoutWidth) blocks_totalListForBomb.Remove(mineBlocks[pY * (int)layoutWidth + pX + 1]);
-        if (pX - 1 >= 0) blocks_totalListForBomb.Remove(mineBlocks[pY * (int)layoutWidth + pX - 1]);
-        if (pX + 1 < layoutWidth && pY + 1 < layoutHeight) blocks_totalListForBomb.Remove(mineBlocks[(pY + 1) * (int)layoutWidth + pX + 1]);
-        if (pX - 1 >= 0 && pY - 1 >= 0) blocks_totalListForBomb.Remove(mineBlocks[(pY - 1) * (int)layoutWidth + pX - 1]);
-        if (pX + 1 < layoutWidth && pY - 1 >= 0) blocks_totalListForBomb.Remove(mineBlocks[(pY - 1) * (int)layoutWidth + pX + 1]);
-        if (pX - 1 >= 0 && pY + 1 < layoutHeight) blocks_totalListForBomb.Remove(mineBlocks[(pY + 1) * (int)layoutWidth + pX - 1]);
-        if (pY - 1 >= 0) blocks_totalListForBomb.Remove(mineBlocks[(pY - 1) * (int)layoutWidth + pX]);
-        if (pY + 1 < layoutHeight) blocks_totalListForBomb.Remove(mineBlocks[(pY + 1) * (int)layoutWidth + pX]);
+        if (pX + 1 < layoutWidth) blocks_totalListForBomb.Remove(mineBlocks[pY * layoutWidth + pX + 1]);
+        if (pX - 1 >= 0) blocks_totalListForBomb.Remove(mineBlocks[pY * layoutWidth + pX - 1]);
+        if (pX + 1 < layoutWidth && pY + 1 < layoutHeight) blocks_totalListForBomb.Remove(mineBlocks[(pY + 1) * layoutWidth + pX + 1]);
+        if (pX - 1 >= 0 && pY - 1 >= 0) blocks_totalListForBomb.Remove(mineBlocks[(pY - 1) * layoutWidth + pX - 1]);
+        if (pX + 1 < layoutWidth && pY - 1 >= 0) blocks_totalListForBomb.Remove(mineBlocks[(pY - 1) * layoutWidth + pX + 1]);
+        if (pX - 1 >= 0 && pY + 1 < layoutHeight) blocks_totalListForBomb.Remove(mineBlocks[(pY + 1) * layoutWidth + pX - 1]);
+        if (pY - 1 >= 0) blocks_totalListForBomb.Remove(mineBlocks[(pY - 1) * layoutWidth + pX]);
+        if (pY + 1 < layoutHeight) blocks_totalListForBomb.Remove(mineBlocks[(pY + 1) * layoutWidth + pX]);
 
         List<MineSweeper_Block>  blocks_bomb = new List<MineSweeper_Block>();
         for (int i=0; i<bombNum; i++)
@@ -269,7 +269,7 @@ public class GameManager_Mine : GameManager
         foreach(MineSweeper_Block block in blocks_bomb)
         {
             // Each bomb button is looked up by the same row-major index as its block.
-            MineSweeper_Button mineButton_Bomb = mineButtons[block.pY * (int)layoutWidth + block.pX];
+            MineSweeper_Button mineButton_Bomb = mineButtons[block.pY * layoutWidth + block.pX];
             mineButtons_currentBomb.Add(mineButton_Bomb);
         }
 

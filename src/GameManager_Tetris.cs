@@ -132,7 +132,7 @@ public class GameManager_Tetris : GameManager
             for (int y = 0; y < layoutHeight; y++)
             {
                 TetrisBlock clone = Instantiate<TetrisBlock>(blockPrefab, content);
-                clone.GetComponent<RectTransform>().localPosition = new Vector2((float)x * blockSize, (float)-y * blockSize);
+                clone.GetComponent<RectTransform>().localPosition = new Vector2(x * blockSize, -y * blockSize);
                 blocks.Add(clone);
             }
         }

@@ -170,8 +170,8 @@ public class MenuManager : MonoBehaviour
     {
         // Slider to dB is -10 / (value + 0.15) + 9. Slider 1 gives about 0.3 dB, and slider 0
         // gives about -57.7 dB.
-        masterMixer.SetFloat("sfxVol", (-10.0f / ((float)slider_SFX.value + 0.15f) + 9.0f));
-        masterMixer.SetFloat("bgmVol", (-10.0f / ((float)slider_Music.value + 0.15f) + 9.0f));
+        masterMixer.SetFloat("sfxVol", (-10.0f / (slider_SFX.value + 0.15f) + 9.0f));
+        masterMixer.SetFloat("bgmVol", (-10.0f / (slider_Music.value + 0.15f) + 9.0f));
     }
 
     //-------------------------------------------------------------------------
