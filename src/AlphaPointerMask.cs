@@ -17,7 +17,7 @@ public class AlphaPointerMask : MonoBehaviour, ICanvasRaycastFilter
     {
         _image = gameObject.GetComponent<Image>();
         Texture2D tex = _image.sprite.texture;
-        bool isFunctionWorking = false;
+        bool isTextureUnreadable = false;
 
         if (tex != null)
         {
@@ -30,16 +30,15 @@ public class AlphaPointerMask : MonoBehaviour, ICanvasRaycastFilter
             catch (UnityException e)
             {
                 Debug.LogError(e.Message);
-                // true here means the check failed, which leads to the error log below.
-                isFunctionWorking = true;
+                isTextureUnreadable = true;
             }
         }
         else
         {
-            isFunctionWorking = true;
+            isTextureUnreadable = true;
         }
 
-        if (isFunctionWorking)
+        if (isTextureUnreadable)
         {
             Debug.LogError("Need Image component and a readable Texture2D");
         }

@@ -31,7 +31,7 @@ public class Button_BasicButtonBehavior : MonoBehaviour, IPointerDownHandler, IP
     /// 0 is normal, 1 is hovered and 2 is pressed. Update eases colour and position toward the
     /// current state.
     /// </summary>
-    private int pressedTrigger;
+    private int buttonState;
     [SerializeField]
     private bool pressedAtStart;
     private RectTransform rectTrans;
@@ -60,7 +60,7 @@ public class Button_BasicButtonBehavior : MonoBehaviour, IPointerDownHandler, IP
         //將 pressedAtStart 設定為 true 會使按鈕一開始就處於按下狀態。 通常在場景中的按鈕旁邊使用該功能來切換開關。
         if (pressedAtStart)
         {
-            pressedTrigger = 2;
+            buttonState = 2;
         }
     }
 
@@ -73,13 +73,13 @@ public class Button_BasicButtonBehavior : MonoBehaviour, IPointerDownHandler, IP
         {
             // With pressAgainToDisable set, a second press releases a button that is already
             // pressed.
-            if (pressedTrigger == 2 && pressAgainToDisable)
+            if (buttonState == 2 && pressAgainToDisable)
             {
                 Deselect();
             }
             else 
             {
-                pressedTrigger = 2;
+                buttonState = 2;
             }
         }
     }
@@ -91,7 +91,7 @@ public class Button_BasicButtonBehavior : MonoBehaviour, IPointerDownHandler, IP
         // again or Deselect is called.
         if (eventData.pointerId == -1 && !buttonHold)
         {
-            pressedTrigger = 0;
+            buttonState = 0;
         }
     }
 
@@ -99,42 +99,42 @@ public class Button_BasicButtonBehavior : MonoBehaviour, IPointerDownHandler, IP
     public void OnPointerEnter(PointerEventData eventData)
     {
         // Hover never overrides the pressed state.
-        if (pressedTrigger != 2)
+        if (buttonState != 2)
         {
-            pressedTrigger = 1;
+            buttonState = 1;
         }
     }
 
     //OnPointerExit 方法將傳回行為前的按鈕顏色。
     public void OnPointerExit(PointerEventData eventData)
     {
-        if (pressedTrigger != 2)
+        if (buttonState != 2)
         {
-            pressedTrigger = 0;
+            buttonState = 0;
         }
     }
 
     //Deselect 方法可關閉按鈕表示已按下按鈕的狀態。
     public void Deselect()
     {
-        pressedTrigger = 0;
+        buttonState = 0;
     }
 
     void Update()
     {
-        if (pressedTrigger == 0)
+        if (buttonState == 0)
         {
             // Dividing by timeScale keeps the easing rate when time is slowed. At timeScale 0.5
             // the halved deltaTime is doubled back.
             buttonImage.color = Color.Lerp(buttonImage.color, originalColor, Time.deltaTime * transitionSpeed / Time.timeScale);
             rectTrans.anchoredPosition = Vector2.Lerp(rectTrans.anchoredPosition, originalPosition, Time.deltaTime * transitionSpeed / Time.timeScale);
         }
-        else if (pressedTrigger == 1)
+        else if (buttonState == 1)
         {
             // The hover state changes colour only, never position.
             buttonImage.color = Color.Lerp(buttonImage.color, rollOverColor, Time.deltaTime * transitionSpeed / Time.timeScale);
         }
-        else if (pressedTrigger == 2)
+        else if (buttonState == 2)
         {
             buttonImage.color = Color.Lerp(buttonImage.color, pressedColor, Time.deltaTime * transitionSpeed / Time.timeScale);
             rectTrans.anchoredPosition = Vector2.Lerp(rectTrans.anchoredPosition, targetPosition, Time.deltaTime * transitionSpeed / Time.timeScale);
@@ -145,9 +145,9 @@ public class Button_BasicButtonBehavior : MonoBehaviour, IPointerDownHandler, IP
     void OnDisable()
     {
         // Clears only the hover state; a pressed button stays pressed across disable.
-        if (pressedTrigger == 1)
+        if (buttonState == 1)
         {
-            pressedTrigger = 0;
+            buttonState = 0;
         }
     }
 }

@@ -71,13 +71,13 @@ public class Pacman_Controller : MonoBehaviour
                 // Caps horizontal speed at 3 but keeps vertical velocity, so jumps and falls are
                 // not clamped. Example: (4, 1, 0) becomes (3, 1, 0).
                 Vector3 velocity = rigid.velocity;
-                float normalStorage = velocity.y;
+                float verticalVelocity = velocity.y;
                 velocity.y = 0;
 
                 if (velocity.magnitude > 3)
                 {
                     velocity = velocity.normalized;
-                    rigid.velocity = new Vector3(velocity.x * 3, normalStorage, velocity.z * 3);
+                    rigid.velocity = new Vector3(velocity.x * 3, verticalVelocity, velocity.z * 3);
                 }
             }
         }
