@@ -31,13 +31,11 @@ namespace UnityEngine.EventSystems
 
         static Vector2 ScreenOf(GameObject go) => RectTransformUtility.WorldToScreenPoint(null, go.transform.position);
 
-        static bool Receives(Component c) => !c.IsDead && c.awoken && c.IsEnabled && c.owner.InScene && c.owner.activeInHierarchy;
-
         /// <summary>False where an ICanvasRaycastFilter on the target or a parent turns the point down.</summary>
         static bool Hits(GameObject go, Vector2 at)
         {
             for (GameObject g = go; g != null; g = g.transform.parent?.gameObject)
-                foreach (Component c in g.components.Where(c => c is ICanvasRaycastFilter && Receives(c)).ToList())
+                foreach (Component c in g.components.Where(c => c is ICanvasRaycastFilter && Engine.Live(c)).ToList())
                     if (!Safe(() => ((ICanvasRaycastFilter)c).IsRaycastLocationValid(at, null))) return false;
             return true;
         }
@@ -58,7 +56,7 @@ namespace UnityEngine.EventSystems
             var data = new PointerEventData { pointerId = pointerId, position = position };
             for (GameObject g = go; g != null; g = g.transform.parent?.gameObject)
             {
-                var handlers = g.components.Where(c => c is T && Receives(c)).Cast<T>().ToList();
+                var handlers = g.components.Where(c => c is T && Engine.Live(c)).Cast<T>().ToList();
                 if (handlers.Count == 0) continue;
                 foreach (T h in handlers) Safe(() => { call(h, data); return true; });
                 return;

@@ -44,8 +44,6 @@ namespace UnityEngine
         static HashSet<(Collider, Collider)> lastTriggers = new HashSet<(Collider, Collider)>();
         static HashSet<(Collider, Collider)> lastContacts = new HashSet<(Collider, Collider)>();
 
-        static bool Live(Component c) => !c.IsDead && c.awoken && c.IsEnabled && c.owner.InScene && c.owner.activeInHierarchy;
-
         static bool Overlap(Vector3 centerA, Vector3 halfA, Vector3 centerB, Vector3 halfB)
         {
             Vector3 d = centerA - centerB, h = halfA + halfB;
@@ -54,9 +52,9 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            List<Collider> live = Engine.colliders.Where(Live).ToList();
+            List<Collider> live = Engine.colliders.Where(Engine.Live).ToList();
             var contacts = new HashSet<(Collider, Collider)>();
-            foreach (Rigidbody body in Engine.bodies.Where(b => !b.IsDead && b.awoken && b.owner.InScene && b.owner.activeInHierarchy).ToList())
+            foreach (Rigidbody body in Engine.bodies.Where(Engine.Live).ToList())
             {
                 Vector3 v = body.velocity + gravity * dt;
                 Collider own = live.FirstOrDefault(c => c.gameObject == body.gameObject && !c.isTrigger);
