@@ -6,18 +6,13 @@ using UnityEngine;
 
 public static class ES3
 {
-    static string PathOf(string filePath) => Path.Combine(Application.persistentDataPath, filePath);
-
-    static Dictionary<string, string> Read(string filePath) => File.Exists(PathOf(filePath))
-        ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(PathOf(filePath)))
-        : new Dictionary<string, string>();
+    static Dictionary<string, string> Read(string filePath) => DataFile.Read<Dictionary<string, string>>(filePath);
 
     public static void Save<T>(string key, T value, string filePath)
     {
         Dictionary<string, string> keys = Read(filePath);
         keys[key] = JsonSerializer.Serialize(value);
-        Directory.CreateDirectory(Path.GetDirectoryName(PathOf(filePath)));
-        File.WriteAllText(PathOf(filePath), JsonSerializer.Serialize(keys));
+        DataFile.Write(filePath, keys);
     }
 
     public static T Load<T>(string key, string filePath, T defaultValue) =>
@@ -25,6 +20,6 @@ public static class ES3
 
     public static void DeleteFile(string filePath)
     {
-        if (File.Exists(PathOf(filePath))) File.Delete(PathOf(filePath));
+        if (File.Exists(DataFile.PathOf(filePath))) File.Delete(DataFile.PathOf(filePath));
     }
 }

@@ -4,7 +4,6 @@
 // characters is refused.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Text.Json;
 using PlayFab.ClientModels;
 using UnityEngine;
@@ -57,15 +56,9 @@ namespace PlayFab
 
         static string customId;
 
-        static string FilePath => Path.Combine(Application.persistentDataPath, "playfab.json");
+        public static Records Read() => DataFile.Read<Records>("playfab.json");
 
-        public static Records Read() => File.Exists(FilePath) ? JsonSerializer.Deserialize<Records>(File.ReadAllText(FilePath)) : new Records();
-
-        static void Write(Records records)
-        {
-            Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(records));
-        }
+        static void Write(Records records) => DataFile.Write("playfab.json", records);
 
         public static bool IsClientLoggedIn() => customId != null;
 

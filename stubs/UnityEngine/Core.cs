@@ -116,20 +116,33 @@ namespace UnityEngine
         public static void OpenURL(string url) => Console.WriteLine("OpenURL " + url);
     }
 
+    /// <summary>A JSON file in the data folder, as the stand-ins keep what they save.</summary>
+    internal static class DataFile
+    {
+        internal static string PathOf(string name) => Path.Combine(Application.persistentDataPath, name);
+
+        /// <summary>The file's value, or a new one while there is no file.</summary>
+        internal static T Read<T>(string name) where T : new() =>
+            File.Exists(PathOf(name)) ? JsonSerializer.Deserialize<T>(File.ReadAllText(PathOf(name))) : new T();
+
+        internal static void Write<T>(string name, T value)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(PathOf(name)));
+            File.WriteAllText(PathOf(name), JsonSerializer.Serialize(value));
+        }
+    }
+
     public static class PlayerPrefs
     {
-        static string FilePath => Path.Combine(Application.persistentDataPath, "playerprefs.json");
+        const string FileName = "playerprefs.json";
 
-        static Dictionary<string, string> Read() => File.Exists(FilePath)
-            ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath))
-            : new Dictionary<string, string>();
+        static Dictionary<string, string> Read() => DataFile.Read<Dictionary<string, string>>(FileName);
 
         static void Write(string key, string value)
         {
             Dictionary<string, string> prefs = Read();
             prefs[key] = value;
-            Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(prefs));
+            DataFile.Write(FileName, prefs);
         }
 
         public static float GetFloat(string key, float defaultValue) =>
