@@ -52,12 +52,15 @@ public static class Build
     }
 
     /// <summary>A blank placeholder sprite of one colour.</summary>
-    public static Sprite Blank(string name, float alpha = 1f)
+    public static Sprite Blank(string name) => Painted(name, 4, (x, y) => 1f);
+
+    /// <summary>A placeholder sprite of white pixels, size by size, each with the alpha given for it.</summary>
+    public static Sprite Painted(string name, int size, Func<int, int, float> alpha)
     {
-        var texture = new Texture2D(4, 4) { name = name };
-        for (int x = 0; x < 4; x++)
-            for (int y = 0; y < 4; y++) texture.SetPixel(x, y, new Color(1, 1, 1, alpha));
-        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+        var texture = new Texture2D(size, size) { name = name };
+        for (int x = 0; x < size; x++)
+            for (int y = 0; y < size; y++) texture.SetPixel(x, y, new Color(1, 1, 1, alpha(x, y)));
+        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, size, size), new Vector2(0.5f, 0.5f));
         sprite.name = name;
         return sprite;
     }

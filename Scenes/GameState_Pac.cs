@@ -32,8 +32,9 @@ public static class GameState_Pac
         Thing("Goal", new Vector3(7, 0.5f, 0), "PlayerGoal", Vector3.one, true);
 
         GameObject[] ghosts = { Ghost(round, player, new Vector3(-6, 0.5f, 9)), Ghost(round, player, new Vector3(6, 0.5f, 9)) };
-        Transform[] anchors = new[] { player }.Concat(ghosts).Select((o, i) => Obj("Anchor" + i).transform).ToArray();
-        for (int i = 0; i < anchors.Length; i++) anchors[i].position = (i == 0 ? player : ghosts[i - 1]).transform.position;
+        Transform[] targets = new[] { player }.Concat(ghosts).Select(o => o.transform).ToArray();
+        Transform[] anchors = targets.Select((o, i) => Obj("Anchor" + i).transform).ToArray();
+        for (int i = 0; i < anchors.Length; i++) anchors[i].position = targets[i].position;
 
         GameObject camera = Obj("Camera");
         camera.transform.position = new Vector3(0, 15, -10);
@@ -46,7 +47,7 @@ public static class GameState_Pac
         Engine.Set(controller, "endingPanelController", ending);
         foreach (GameObject ghost in ghosts) Engine.Set(ghost.GetComponent<Pac_Ghost_Controller>(), "endingPanelController", ending);
         Engine.Set(manager, "dots", dotObjects.Select(d => d.GetComponent<Pacman_Dot>()).ToArray());
-        Engine.Set(manager, "targetObjects", new[] { player }.Concat(ghosts).Select(o => o.transform).ToArray());
+        Engine.Set(manager, "targetObjects", targets);
         Engine.Set(manager, "targetAnchors", anchors);
     }
 

@@ -110,14 +110,5 @@ public static class MenuState
     }
 
     /// <summary>A placeholder sprite with a transparent middle and an opaque rim.</summary>
-    static Sprite Ring()
-    {
-        var texture = new Texture2D(8, 8) { name = "Ring" };
-        for (int x = 0; x < 8; x++)
-            for (int y = 0; y < 8; y++)
-                texture.SetPixel(x, y, new Color(1, 1, 1, x is > 1 and < 6 && y is > 1 and < 6 ? 0 : 1));
-        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, 8, 8), new Vector2(0.5f, 0.5f));
-        sprite.name = "Ring";
-        return sprite;
-    }
+    static Sprite Ring() => Painted("Ring", 8, (x, y) => x is > 1 and < 6 && y is > 1 and < 6 ? 0 : 1);
 }
