@@ -109,9 +109,7 @@ public class MenuTests
         Play.Do("wait 1.8");
         Assert.False(Music.isPlaying);
         Assert.Equal("MenuState", Engine.SceneName);
-        Play.Do("wait 0.3");
-        Assert.Equal("LoadingState", Engine.SceneName);
-        Assert.Equal("GameState", GlobalSettings.CURRENT_LOADING_SCENE);
+        Play.Loading("GameState", 0.3f);
     }
 
     [Fact]
@@ -144,9 +142,7 @@ public class MenuTests
 
         Play.Do("set Toggle_Hours0 true; click Button_HoursNext; click Button_LetsPlay; wait 2.9");
         Assert.Equal("MenuState", Engine.SceneName);
-        Play.Do("wait 0.2");
-        Assert.Equal("LoadingState", Engine.SceneName);
-        Assert.Equal("GameState", GlobalSettings.CURRENT_LOADING_SCENE);
+        Play.Loading("GameState", 0.2f);
     }
 
     [Fact]
